@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Timer : MonoBehaviour {
+	
+	void Start () {
+		
+	}
+	void Update () {
+		
+	}
+}
