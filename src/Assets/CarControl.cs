@@ -39,12 +39,12 @@ public class CarControl : MonoBehaviour {
 		bool upKey = Input.GetButtonDown("Shift Up");
 		bool downkey = Input.GetButtonDown("Shift Down");
 		if (upKey) {
-			gear += 1;
-			gearRatio = gears[gear];
+			gear = Mathf.Clamp(gear + 1, -1, 3);
+			gearRatio = gears[Mathf.Clamp(gear, 0, 3)];
 		}
 		if (downkey) {
-			gear -= 1;
-			gearRatio = gears[gear];
+			gear = Mathf.Clamp(gear - 1, -1, 3);
+			gearRatio = gears[Mathf.Clamp(gear, 0, 3)];
 		}
 		if(gear == -1) {
 			direction = -1;
