@@ -87,9 +87,9 @@ public class Scene {
 	// The car rolls along its forward axis, driven by the wheels' motor torques and held by their brakes
 	void Physics() {
 		Vector3 forward = body.transform.forward;
-		float push = Time.deltaTime / radius / mass;
-		float speed = Vector3.Dot(forward, body.velocity) + wheels.Sum(w => w.WheelCollider.motorTorque) * push;
-		float slowing = wheels.Sum(w => w.WheelCollider.brakeTorque) * push;
+		float perTorque = Time.deltaTime / radius / mass;
+		float speed = Vector3.Dot(forward, body.velocity) + wheels.Sum(w => w.WheelCollider.motorTorque) * perTorque;
+		float slowing = wheels.Sum(w => w.WheelCollider.brakeTorque) * perTorque;
 		// A brake stops the car, it never drives it backwards
 		speed = Mathf.Abs(speed) <= slowing ? 0 : speed - Mathf.Sign(speed) * slowing;
 		body.velocity = forward * speed;
