@@ -95,7 +95,7 @@ public class CarControl : MonoBehaviour {
 		}
          
 		
-		float wheelTorqe = Mathf.InverseLerp(0, engineRPM, avgWheelRPM * gearRatio);
+		float wheelTorque = Mathf.InverseLerp(0, engineRPM, avgWheelRPM * gearRatio);
 		float velocity = Vector3.Dot(transform.forward, rigidBody.velocity);
 		float carSpeed = Mathf.InverseLerp(0, maxSpeed, velocity);
 		float torque = Mathf.Lerp(motorTorque, 0, carSpeed);
