@@ -24,8 +24,7 @@ public class MouseLook : MonoBehaviour {
  
         rotX = Mathf.Clamp(rotX, -clampAngle, clampAngle);
  
-        Quaternion localRotation = Quaternion.Euler(rotX, rotY, 0.0f);
-        transform.localRotation = localRotation;
+        transform.localRotation = Quaternion.Euler(rotX, rotY, 0.0f);
 		}
 		
 	}
