@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A test a job of ../shared/JOBS.md, each in a scene of its own as the example builds it
-public class JobTests {
+// Each test plays in a scene of its own, built as the example builds it
+public class GameTests {
 	static Scene Run(params string[] lines) {
 		Scene scene = new Scene();
 		foreach (string line in lines) {
